@@ -10,15 +10,18 @@ public class LoginManager : Singleton <LoginManager>
 
     protected override void Init()
     {
+        RegParseFun();
         test();
     }
 
     public void RegParseFun()
     {
+        NetworkMsgManager.Instance.RegParseFun(HandleLogin, (int)ResponseActionType.RESPONSE_USERLOGIN);
     }
 
     public void DetachParseFun()
     {
+        NetworkMsgManager.Instance.DetachParseFun((int)ResponseActionType.RESPONSE_USERLOGIN);
     }
     public void HandleLogin(ResponseMsgBase msgBase)
     {

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BackButtonContrils
+{
+    // The second-level pages open now, which the back button closes.
+    public static List<GameObject> m_SecondType = new();
+}

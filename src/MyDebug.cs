@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MyDebug
+{
+    public static void Log(object msg)
+    {
+        Debug.Log(msg);
+    }
+}

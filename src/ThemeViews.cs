@@ -1,0 +1,9 @@
+public class ThemeViews : PropViews
+{
+    public static ThemeViews Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}
