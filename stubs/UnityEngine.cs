@@ -130,7 +130,7 @@ public class Transform : Component
 public class MonoBehaviour : Component
 {
     private static readonly List<(MonoBehaviour owner, IEnumerator routine)> s_Routines = new();
-    private static readonly List<(MonoBehaviour owner, string method, float rate, float[] next)> s_Invokes = new();
+    private static readonly List<(MonoBehaviour owner, string method, float rate, float next)> s_Invokes = new();
     internal bool m_Awoken;
     private bool m_Started;
 
@@ -142,7 +142,7 @@ public class MonoBehaviour : Component
         }
     }
 
-    public void InvokeRepeating(string methodName, float time, float repeatRate) => s_Invokes.Add((this, methodName, repeatRate, new[] { Time.time + time }));
+    public void InvokeRepeating(string methodName, float time, float repeatRate) => s_Invokes.Add((this, methodName, repeatRate, Time.time + time));
 
     internal void Wake()
     {
@@ -190,10 +190,14 @@ public class MonoBehaviour : Component
         {
             behaviour.Send("Update");
         }
-        foreach (var invoke in s_Invokes.ToArray().Where(i => i.next[0] <= Time.time && i.owner.IsLive()))
+        for (int i = 0; i < s_Invokes.Count; i++)
         {
-            invoke.next[0] += invoke.rate;
-            invoke.owner.Send(invoke.method);
+            var invoke = s_Invokes[i];
+            if (invoke.next <= Time.time && invoke.owner.IsLive())
+            {
+                s_Invokes[i] = (invoke.owner, invoke.method, invoke.rate, invoke.next + invoke.rate);
+                invoke.owner.Send(invoke.method);
+            }
         }
         s_Routines.RemoveAll(r => !r.owner.IsLive() || !r.routine.MoveNext());
     }
