@@ -39,7 +39,7 @@ static Text NewText() => new GameObject("Text").AddComponent<Text>();
 
 static void RunFrames(Func<bool> done)
 {
-    for (int i = 0; i < 20 && !done(); i++)
+    for (int i = 0; i < 20 && (i == 0 || !done()); i++)
     {
         MonoBehaviour.RunFrame();
         Thread.Sleep(25);

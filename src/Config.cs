@@ -27,7 +27,7 @@ public class LuaApplication : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new LuaApplication();
+                instance = new GameObject("LuaApplication").AddComponent<LuaApplication>();
             }
             return LuaApplication.instance;
         }
@@ -52,6 +52,10 @@ public class LuaApplication : MonoBehaviour
     /// </summary>
     public void StartLua()
     {
+        if (LuaEnv != null)
+        {
+            return;
+        }
 
         LuaEnv = new LuaEnv();
         LuaEnv.AddLoader(Loader);
@@ -74,7 +78,8 @@ public class LuaApplication : MonoBehaviour
     /// <returns></returns>
     private byte[] Loader(ref string filePath)
     {
-        return System.Text.Encoding.UTF8.GetBytes((Resources.Load("Lua/" + filePath + ".lua") as TextAsset).text);
+        TextAsset asset = Resources.Load("Lua/" + filePath + ".lua") as TextAsset;
+        return asset == null ? null : System.Text.Encoding.UTF8.GetBytes(asset.text);
     }
 
     [LuaCallCSharp(GenFlag.No)]
@@ -91,6 +96,7 @@ public class LuaApplication : MonoBehaviour
         }
         AssetBundle ab = AssetBundle.LoadFromFile(filePath);
         GameObject go = ab.LoadAsset<GameObject>(resName);
+        ab.Unload(false);
         prefabDict.Add(resName, go);
     }
 

@@ -125,7 +125,7 @@ public class NetworkMsgManager : MonoBehaviour
                 m_listSedMsg.RemoveAt(0);
             }
         }
-        else
+        count = 0;
         {
             while (m_listHttpSedMsg.Count > 0)
             {

@@ -136,7 +136,7 @@ public class MonoBehaviour : Component
 
     public void StartCoroutine(IEnumerator routine)
     {
-        if (routine.MoveNext())
+        if (gameObject.activeSelf && routine.MoveNext())
         {
             s_Routines.Add((this, routine));
         }
@@ -175,7 +175,7 @@ public class MonoBehaviour : Component
         }
     }
 
-    private bool IsLive() => gameObject == null || (gameObject.activeSelf && GameObject.s_Scene.Contains(gameObject));
+    private bool IsLive() => gameObject.activeSelf && GameObject.s_Scene.Contains(gameObject);
 
     // One frame: pending Starts, Updates, due InvokeRepeating calls, a step of each coroutine.
     public static void RunFrame()
@@ -257,14 +257,14 @@ public static class Time
     public static float time => (float)(frameCount * (double)deltaTime);
 }
 
-public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android }
 
 public enum SystemLanguage { Chinese, English }
 
 public static class Application
 {
     private static string s_StreamingAssetsPath;
-    public static RuntimePlatform platform = OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer;
+    public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
     public static SystemLanguage systemLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.Chinese : SystemLanguage.English;
     public static string dataPath = Path.GetFullPath("Assets");
     public static string persistentDataPath = Path.GetFullPath("Saved");
@@ -277,14 +277,17 @@ public static class Resources
     public static Object Load(string path) => AssetBundle.LoadFile(Path.Combine(Application.dataPath, "Resources"), path);
 }
 
-// A bundle is a folder of asset files.
+// A bundle is a folder of asset files; as in Unity, one still loaded can't be loaded again.
 public class AssetBundle : Object
 {
+    private static readonly HashSet<string> s_Loaded = new();
     private string m_Folder;
 
-    public static AssetBundle LoadFromFile(string path) => Directory.Exists(path) ? new AssetBundle { m_Folder = path, name = Path.GetFileName(path) } : null;
+    public static AssetBundle LoadFromFile(string path) => Directory.Exists(path) && s_Loaded.Add(path) ? new AssetBundle { m_Folder = path, name = Path.GetFileName(path) } : null;
 
     public T LoadAsset<T>(string name) where T : Object => LoadFile(m_Folder, name) as T;
+
+    public void Unload(bool unloadAllLoadedObjects) => s_Loaded.Remove(m_Folder);
 
     public string[] GetAllAssetNames() => Directory.GetFiles(m_Folder).Select(Path.GetFileName).OrderBy(n => n).ToArray();
 

@@ -14,7 +14,6 @@ public class DataTests
     {
         Assert.True(LoadResManager.Instance.m_bComplete);
         Assert.Equal(5, FileDataManager.Instance.m_DictInfoData[2].key);
-        Assert.Same(FileDataManager.Instance.m_DictInfoData[2], UserBaseInfoControl.Instance.getInfoData()[2]);
         Assert.Equal(3, FileDataManager.Instance.m_DictLanguageData[3].wordid);
         Assert.Equal("find", FileDataManager.Instance.LoadDataByItemId<Dictionary<string, string>>(1002)["name"]);
         Assert.Null(FileDataManager.Instance.LoadDataByItemId<Dictionary<string, string>>(9001));

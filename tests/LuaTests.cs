@@ -24,7 +24,8 @@ for _, name in ipairs({ 'start', 'update', 'ondisable', 'ondestroy' }) do _ENV[n
             "Resources/Prefab/box.prefab", "",
             "StreamingAssets/LuaScripts/app.lua", "CS.LuaTests.Note(require('greet'))",
             "StreamingAssets/LuaScripts/mono.lua", MonoScript,
-            "StreamingAssets/Prefabs/box.prefab", "");
+            "StreamingAssets/Prefabs/box.prefab", "",
+            "StreamingAssets/Prefabs/ball.prefab", "");
         AssetLoadManager.Instance.InitAssetBundlePath();
         AssetLoadManager.Instance.LoadAssetData(() => { }, "LuaScripts");
         s_Notes.Clear();
@@ -33,17 +34,15 @@ for _, name in ipairs({ 'start', 'update', 'ondisable', 'ondestroy' }) do _ENV[n
     [Fact]
     public void LuaApplicationRunsScriptsRequiresAndKeepsBundlePrefabs()
     {
-        XLua.LuaEnv before = LuaApplication.LuaEnv;
         new GameObject("App").AddComponent<StartLua>();
-        Assert.NotSame(before, LuaApplication.LuaEnv);
         LuaApplication.Instance.Require("app.lua");
         string bundle = Path.Combine(Application.streamingAssetsPath, "Prefabs");
         LuaApplication.Instance.LoadResource("box", bundle);
         GameObject box = LuaApplication.GetGameObject("box");
         LuaApplication.Instance.LoadResource("box", bundle);
         Assert.Same(box, LuaApplication.GetGameObject("box"));
-        LuaApplication.LuaEnv.DoString("CS.LuaTests.Note(CS.LuaApplication.GetGameObject('box').name)");
-        Assert.Equal(new[] { "hello", "box" }, s_Notes);
+        LuaApplication.LuaEnv.DoString("CS.LuaApplication.Instance:LoadResource('ball', [[" + bundle + "]]) CS.LuaTests.Note(CS.LuaApplication.GetGameObject('ball').name)");
+        Assert.Equal(new[] { "hello", "ball" }, s_Notes);
     }
 
     [Fact]

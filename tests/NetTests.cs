@@ -54,7 +54,6 @@ public class NetTests : IDisposable
         m_Net.RegParseFun(Record, Login);
         Send(1, "socket");
         Assert.True(Play.Until(() => m_Replies.Count == 1));
-        NetManager.Instance.OnDisConnect();
         Send(0, "http");
         Assert.True(Play.Until(() => m_Replies.Count == 2));
         Assert.Equal(new[] { "socket on the frame", "http on the frame" }, m_Replies);
