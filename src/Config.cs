@@ -85,10 +85,10 @@ public class LuaApplication : MonoBehaviour
     [LuaCallCSharp(GenFlag.No)]
     public void LoadResource(string resName, string filePath)
     {
-        StartCoroutine(LoadResourceCorotine(resName, filePath));
+        StartCoroutine(LoadResourceCoroutine(resName, filePath));
     }
 
-    private IEnumerator LoadResourceCorotine(string resName, string filePath)
+    private IEnumerator LoadResourceCoroutine(string resName, string filePath)
     {
         if (prefabDict.ContainsKey(resName))
         {
@@ -116,7 +116,7 @@ public class LuaApplication : MonoBehaviour
 }
 
 [System.Serializable]
-public class GameObejectList
+public class GameObjectList
 {
     public string name;
     public GameObject value;
@@ -129,7 +129,7 @@ public class LuaMonobehaviour : MonoBehaviour
     internal static LuaEnv luaEnv = null;
     public string LuaName = "luaScript";
     public TextAsset luaScript;
-    public GameObejectList[] injections;
+    public GameObjectList[] injections;
     internal static float lastGCTime = 0;
     internal const float GCInterval = 1;
 

@@ -52,7 +52,7 @@ for _, name in ipairs({ 'start', 'update', 'ondisable', 'ondestroy' }) do _ENV[n
         gameObject.SetActive(false);
         LuaMonobehaviour mono = gameObject.AddComponent<LuaMonobehaviour>();
         mono.luaScript = (TextAsset)Resources.Load("Lua/mono.lua");
-        mono.injections = new[] { new GameObejectList { name = "target", value = new GameObject("Target") } };
+        mono.injections = new[] { new GameObjectList { name = "target", value = new GameObject("Target") } };
         gameObject.SetActive(true);
         Play.Frames(1);
         float ticked = LuaMonobehaviour.lastGCTime = Time.time;
