@@ -9,7 +9,7 @@ public class HealthViews : MonoBehaviour {
     void Start () {
         // Joins the back-button list on start; OnClose removes it, so every close path must call
         // OnClose.
-        BackButtonContrils.m_SecondType.Add(gameObject);
+        BackButtonControls.m_SecondType.Add(gameObject);
     }
 	
 	// Update is called once per frame
@@ -28,7 +28,7 @@ public class HealthViews : MonoBehaviour {
 
     public void OnClose()
     {
-        BackButtonContrils.m_SecondType.Remove(gameObject);
+        BackButtonControls.m_SecondType.Remove(gameObject);
         // Scene tag 4 is where ShowHealth shows the stop view, so only there is it hidden again.
         if (SceneManager.Instance.SceneTag == 4)
         {

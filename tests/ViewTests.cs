@@ -115,12 +115,12 @@ public class ViewTests
         SceneManager.Instance.SceneTag = sceneTag;
         HealthViews health = new GameObject("HealthTip").AddComponent<HealthViews>();
         Play.Frames(1);
-        Assert.Contains(health.gameObject, BackButtonContrils.m_SecondType);
+        Assert.Contains(health.gameObject, BackButtonControls.m_SecondType);
         int before = m_User.getHealthNum();
         health.ShowAD();
         Assert.Equal(before + 2, m_User.getHealthNum());
         health.OnClose();
-        Assert.DoesNotContain(health.gameObject, BackButtonContrils.m_SecondType);
+        Assert.DoesNotContain(health.gameObject, BackButtonControls.m_SecondType);
         Assert.Equal(stillStopped, game.m_StopView.activeSelf);
     }
 

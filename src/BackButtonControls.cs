@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class BackButtonContrils
+public class BackButtonControls
 {
     // The second-level pages open now, which the back button closes.
     public static List<GameObject> m_SecondType = new();
