@@ -8,8 +8,8 @@ public class NetworkMsgManager : MonoBehaviour
     private Dictionary<int, ParseCommand> m_parser = new Dictionary<int, ParseCommand>();
     [HideInInspector]
     public delegate void ParseCommand(ResponseMsgBase msgBase);
-    private List<RequestMsgBase> m_listSedMsg = new List<RequestMsgBase>();
-    private List<RequestMsgBase> m_listHttpSedMsg = new List<RequestMsgBase>();
+    private List<RequestMsgBase> m_listSendMsg = new List<RequestMsgBase>();
+    private List<RequestMsgBase> m_listHttpSendMsg = new List<RequestMsgBase>();
     private List<ResponseMsgBase> m_listRecMsg = new List<ResponseMsgBase>();
 
     public int m_LiftNumMax = 5;
@@ -99,7 +99,7 @@ public class NetworkMsgManager : MonoBehaviour
         count = 0;
         if (NetManager.Instance.IsConnected())
         {
-            while (m_listSedMsg.Count > 0)
+            while (m_listSendMsg.Count > 0)
             {
                 count++;
                 if (count >= 20)
@@ -108,9 +108,9 @@ public class NetworkMsgManager : MonoBehaviour
                 }
                 try
                 {
-                    if (m_listSedMsg[0] != null)
+                    if (m_listSendMsg[0] != null)
                     {
-                        ParseRequest(m_listSedMsg[0]);
+                        ParseRequest(m_listSendMsg[0]);
                     }
                     else
                     {
@@ -119,15 +119,15 @@ public class NetworkMsgManager : MonoBehaviour
                 }
                 catch (Exception)
                 {
-                    Debug.LogError("ParseRequest error" + m_listSedMsg[0].getActionId());
+                    Debug.LogError("ParseRequest error" + m_listSendMsg[0].getActionId());
                 }
 
-                m_listSedMsg.RemoveAt(0);
+                m_listSendMsg.RemoveAt(0);
             }
         }
         count = 0;
         {
-            while (m_listHttpSedMsg.Count > 0)
+            while (m_listHttpSendMsg.Count > 0)
             {
                 count++;
                 if (count >= 20)
@@ -136,9 +136,9 @@ public class NetworkMsgManager : MonoBehaviour
                 }
                 try
                 {
-                    if (m_listHttpSedMsg[0] != null)
+                    if (m_listHttpSendMsg[0] != null)
                     {
-                        ParseRequest(m_listHttpSedMsg[0]);
+                        ParseRequest(m_listHttpSendMsg[0]);
                     }
                     else
                     {
@@ -147,10 +147,10 @@ public class NetworkMsgManager : MonoBehaviour
                 }
                 catch (Exception)
                 {
-                    Debug.LogError("ParseRequest error" + m_listHttpSedMsg[0].getActionId());
+                    Debug.LogError("ParseRequest error" + m_listHttpSendMsg[0].getActionId());
                 }
 
-                m_listHttpSedMsg.RemoveAt(0);
+                m_listHttpSendMsg.RemoveAt(0);
             }
 
         }
@@ -161,8 +161,8 @@ public class NetworkMsgManager : MonoBehaviour
 	public void clear()
 	{
         m_listRecMsg.Clear();
-        m_listSedMsg.Clear();
-        m_listHttpSedMsg.Clear();
+        m_listSendMsg.Clear();
+        m_listHttpSendMsg.Clear();
     }
 
     private static NetworkMsgManager myInstance;
@@ -208,11 +208,11 @@ public class NetworkMsgManager : MonoBehaviour
     /*
      *数据下行(Server -> Client)   ####################################################
 */
-    public void recMsg(int tmpId, object proto)
+    public void recMsg(int actionId, object proto)
     {
-        Debug.LogError("recMsg:" + tmpId);
+        Debug.LogError("recMsg:" + actionId);
         ResponseMsgBase responseMsgBase = null;
-        switch (tmpId) 
+        switch (actionId) 
         {
             case (int)ResponseActionType.RESPONSE_USERLOGIN:
                 responseMsgBase = new ResponseMsgUserLogin();
@@ -222,7 +222,7 @@ public class NetworkMsgManager : MonoBehaviour
             default:
                 return;
         }
-        responseMsgBase.setActionId(tmpId);
+        responseMsgBase.setActionId(actionId);
         m_listRecMsg.Add(responseMsgBase);
     }
 
@@ -234,11 +234,11 @@ public class NetworkMsgManager : MonoBehaviour
         Debug.LogError("sendMsg:" + requestBase.getActionId());
         if (requestBase.getType() == 0)
         {
-            m_listHttpSedMsg.Add(requestBase);
+            m_listHttpSendMsg.Add(requestBase);
         }
         else
         {
-            m_listSedMsg.Add(requestBase);
+            m_listSendMsg.Add(requestBase);
         }
     }
 
