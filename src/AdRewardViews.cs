@@ -13,7 +13,7 @@ public class AdRewardViews : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         //旋转动画
-        Tween tween1 = m_xuan.transform.DORotate(new Vector3(0f, 0f, 180), 0.2f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
+        m_xuan.transform.DORotate(new Vector3(0f, 0f, 180), 0.2f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
     }
 	
 	// Update is called once per frame

@@ -44,15 +44,13 @@ public class FileDataManager : Singleton<FileDataManager> {
     }
     public T LoadDataByItemId<T>(int itemId) 
     {
-        int index = (int)itemId;
+        int index = itemId;
          string cIndex = index.ToString();
         cIndex = cIndex.Substring(0, 1);
         index =  int.Parse(cIndex);
         if (m_DictAllFileData.ContainsKey(index))
         {
-            var dictData = m_DictAllFileData[index][itemId];
-
-            return (T)dictData;
+            return (T)m_DictAllFileData[index][itemId];
         }
         return default(T);    
     }

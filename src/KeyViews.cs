@@ -25,7 +25,7 @@ public class KeyViews : MonoBehaviour {
 
         theme.SetActive(true);
         theme.transform.SetParent(m_Icon.transform, false);
-        theme.transform.localScale = new Vector3(1, 1, 1);
+        theme.transform.localScale = Vector3.one;
     }
 	
 	// Update is called once per frame

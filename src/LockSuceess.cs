@@ -7,7 +7,7 @@ public class LockSuceess : MonoBehaviour {
 
         theme.SetActive(true);
         theme.transform.SetParent(m_Icon.transform, false);
-        theme.transform.localScale = new Vector3(1, 1, 1);
+        theme.transform.localScale = Vector3.one;
 
 
     }

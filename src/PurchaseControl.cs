@@ -18,7 +18,7 @@ public class PurchaseControl : ControlsBase<PurchaseControl>
     {
         if(controller!=null)
         {
-            MyDebug.Log("ceshi2:" + ("ProductId:" + productId));
+            MyDebug.Log("ceshi2:" + "ProductId:" + productId);
             controller.InitiatePurchase(productId);
         }       
     }
