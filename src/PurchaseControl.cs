@@ -3,7 +3,7 @@ using UnityEngine.Purchasing;
 
 public class PurchaseControl : ControlsBase<PurchaseControl>
 {
-    private bool m_iSInit = false;
+    private bool m_isInit = false;
     private IStoreController controller;
 
     public void setController(IStoreController controller)
